@@ -1,0 +1,77 @@
+using UnityEngine;
+
+/// <summary>
+/// Mirrors the crane's input onto lever transforms and hides the animated operator while the crane
+/// is under control.
+/// </summary>
+[AddComponentMenu("Park/吊机/操作者工具")]
+class CraneOperator : MonoBehaviour
+{
+    public CraneControl targetCrane;
+    public Vector2 craneRotationInput;
+    public Vector2 handerStretchInput;
+
+    public Transform rotationHandler;
+    public Vector3 rotationHandlerTargetRotation;
+
+    public Transform stretchHandler;
+    public Vector3 stretchHandlerTargetRotation;
+
+    public float handlerAngle;
+    public AnimatorIKControl craneOperatorAnimator;
+
+    private void Start()
+    {
+        if (targetCrane == null)
+        {
+            targetCrane = gameObject.GetComponentInParent<CraneControl>();
+        }
+
+        if (craneOperatorAnimator == null)
+        {
+            craneOperatorAnimator = gameObject.GetComponent<AnimatorIKControl>();
+        }
+    }
+
+	/// <summary>
+	/// Lever angles read the crane's input directly rather than the local copies, so they show
+	/// input even when control is off.
+	/// </summary>
+	void Update ()
+    {
+        if (targetCrane != null && targetCrane.canControl)
+        {
+            craneRotationInput = targetCrane.craneRotationInput;
+            handerStretchInput = targetCrane.handerStretchInput;
+            if (craneOperatorAnimator != null)
+            {
+                craneOperatorAnimator.gameObject.SetActive(false);
+            }
+        }
+        else
+        {
+            craneRotationInput = Vector2.zero;
+            handerStretchInput = Vector2.zero;
+            if (craneOperatorAnimator != null)
+            {
+                craneOperatorAnimator.gameObject.SetActive(true);
+            }
+        }
+
+        if (rotationHandler != null)
+        {
+            // Each lever tilts handlerAngle degrees per unit input; e.g. angle 20 and input 0.5
+            // gives 10 degrees.
+            rotationHandlerTargetRotation.x = handlerAngle * targetCrane.craneRotationInput.x;
+            rotationHandlerTargetRotation.z = handlerAngle * targetCrane.craneRotationInput.y;
+            rotationHandler.localRotation = Quaternion.Euler(rotationHandlerTargetRotation);
+        }
+
+        if (stretchHandler != null)
+        {
+            stretchHandlerTargetRotation.x = handlerAngle * targetCrane.handerStretchInput.x;
+            stretchHandlerTargetRotation.z = handlerAngle * targetCrane.handerStretchInput.y;
+            stretchHandler.localRotation = Quaternion.Euler(stretchHandlerTargetRotation);
+        }
+	}
+}

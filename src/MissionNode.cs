@@ -1,0 +1,71 @@
+/// <summary>
+/// Swaps the vehicle the player controls, then finishes at once and starts the next nodes.
+/// </summary>
+public class ChangeVehicleNode : MissionNode
+{
+	public UnityEngine.GameObject view;
+
+	public VehicleType targetVehicleType;
+	public bool isCraneControl;
+
+	public float cameraDelay;
+
+	public override void MissionInit ()
+	{
+		if(view != null)
+		{
+			view.SetActive(false);
+		}
+		base.MissionInit ();
+	}
+
+	public override void MissionStart ()
+	{
+		base.MissionStart ();
+		CarParkGameRule.Instance.ChangeVehicle(targetVehicleType ,isCraneControl , cameraDelay);
+		MissionComplete();
+	}
+
+	public override void MissionComplete ()
+	{
+		base.MissionComplete ();
+		StartNextNodes();
+	}
+}
+
+
+
+/// <summary>
+/// Opens or closes the door UI, then finishes in the same call.
+/// </summary>
+public class DoorNode : MissionNode
+{
+	public bool isOpen = true;
+
+	public override void MissionInit ()
+	{
+		base.MissionInit ();
+	}
+	
+	public override void MissionStart ()
+	{
+		base.MissionStart ();
+		if(isOpen)
+		{
+			UITween.ShowTween("Door");
+			MasterAudio.PlaySound("Door_Open");
+		}
+		else
+		{
+			UITween.HideTween("Door");
+		}
+
+		MissionComplete();
+	}
+	
+	public override void MissionComplete ()
+	{
+		base.MissionComplete ();
+		StartNextNodes();
+	}
+}

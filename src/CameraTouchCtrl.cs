@@ -24,7 +24,6 @@ public class CameraTouchCtrl : MonoBehaviour
 		// accumulated rotation.
 		nowAngle.y -= (int)(nowAngle.y / 360) * 360;
 		angle = oldAngle;
-		nowAngle = angle;
 	}
 
 	// Update is called once per frame

@@ -329,7 +329,8 @@ public class CarParkGameRule : MonoBehaviour {
 			
 		}
 		
-		// Unlocks the next level's data entry on every win.
+		// Unlocks the next level's data entry on every win; the last level has none.
+		if(Main.Sington().GetNowLevelData(Main.Sington().GetUserData().nowlevel+1)!=null)
 		Main.Sington().GetNowLevelData(Main.Sington().GetUserData().nowlevel+1).isunlcok=true;
 		
 		// The time bonus truncates remaining time times exmoney. For example, 42.8 seconds at

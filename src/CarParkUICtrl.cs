@@ -65,8 +65,8 @@ public class CarParkUICtrl : MonoBehaviour {
 		{
 			ctrls[i].SetActive(false);
 		}
-		// The value saved under "CtrlType" indexes ctrls, so it must stay below ctrls.Length.
-		ctrls[PlayerPrefs.GetInt("CtrlType",0)].SetActive(true);
+		// The value CtrlChoose saves under "vehicleCtrlType" indexes ctrls, so it must stay below ctrls.Length.
+		ctrls[PlayerPrefs.GetInt("vehicleCtrlType",0)].SetActive(true);
 	}
 	
 	public void OpenWin()

@@ -103,7 +103,7 @@ public class CraneLimitTriggerCombos : MonoBehaviour
     }
 
     /// <summary>
-    /// Returns true when any direction was zeroed. Both forward and backward block negative y.
+    /// Returns true when any direction was zeroed. Forward blocks negative y and backward positive y.
     /// </summary>
     public bool ClampBodyRotationInput(ref Vector2 bodyRotationInput)
     {
@@ -123,7 +123,7 @@ public class CraneLimitTriggerCombos : MonoBehaviour
 
         if (backward != null && backward.hitCount > 0)
         {
-            if (inputY < 0)
+            if (inputY > 0)
             {
                 inputY = 0;
                 isHit = true;

@@ -62,15 +62,15 @@ class CraneOperator : MonoBehaviour
         {
             // Each lever tilts handlerAngle degrees per unit input; e.g. angle 20 and input 0.5
             // gives 10 degrees.
-            rotationHandlerTargetRotation.x = handlerAngle * targetCrane.craneRotationInput.x;
-            rotationHandlerTargetRotation.z = handlerAngle * targetCrane.craneRotationInput.y;
+            rotationHandlerTargetRotation.x = handlerAngle * craneRotationInput.x;
+            rotationHandlerTargetRotation.z = handlerAngle * craneRotationInput.y;
             rotationHandler.localRotation = Quaternion.Euler(rotationHandlerTargetRotation);
         }
 
         if (stretchHandler != null)
         {
-            stretchHandlerTargetRotation.x = handlerAngle * targetCrane.handerStretchInput.x;
-            stretchHandlerTargetRotation.z = handlerAngle * targetCrane.handerStretchInput.y;
+            stretchHandlerTargetRotation.x = handlerAngle * handerStretchInput.x;
+            stretchHandlerTargetRotation.z = handlerAngle * handerStretchInput.y;
             stretchHandler.localRotation = Quaternion.Euler(stretchHandlerTargetRotation);
         }
 	}

@@ -1,5 +1,4 @@
 using UnityEngine;
-using Game.Util;
 
 /// <summary>
 /// Holds the carried cargo, refreshes the disc shadow, and turns the cargo toward the target bay's

@@ -9,12 +9,11 @@ public class Shop : MonoBehaviour {
 
 	public void Back(){
 
-		// The Garage goes through the loading screen, then StartChange is also called for the same
-		// scene.
+		// The Garage goes through the loading screen; other scenes change directly.
 		if(ChangeScene.lastSceneName=="Garage"){
 
 			Loading.LoadScene(ChangeScene.lastSceneName,"Loading");
-
+			return;
 			
 		}
 		ChangeScene.StartChange( ChangeScene.lastSceneName,2);

@@ -69,3 +69,47 @@ public class DoorNode : MissionNode
 		StartNextNodes();
 	}
 }
+
+
+
+/// <summary>
+/// Base of the mission nodes: active from MissionStart to MissionComplete; StartNextNodes starts
+/// the nodes that follow. handle is set by the MissionHandle that runs this node.
+/// </summary>
+public class MissionNode : UnityEngine.MonoBehaviour
+{
+	public MissionNode[] nextNodes = new MissionNode[0];
+	public bool isActive;
+	public MissionHandle handle;
+
+	public virtual void MissionInit ()
+	{
+		isActive = false;
+	}
+
+	public virtual void MissionStart ()
+	{
+		isActive = true;
+		if(handle != null)
+		{
+			handle.nowTarget = this;
+		}
+	}
+
+	public virtual void MissionComplete ()
+	{
+		isActive = false;
+		if(handle != null && handle.nowTarget == this)
+		{
+			handle.nowTarget = null;
+		}
+	}
+
+	public void StartNextNodes ()
+	{
+		foreach(MissionNode node in nextNodes)
+		{
+			node.MissionStart();
+		}
+	}
+}

@@ -59,10 +59,10 @@ public class MessageBox
 
 public class MoreGameButton
 {
-	public static string lastOpened, lastSource;
-	public static void OpenMoreGames(bool publisherPage, string source)
+	// Records that the publisher's more-games page was opened, and from where; the flag is not used here.
+	public static string lastSource;
+	public static void OpenMoreGames(bool flag, string source)
 	{
-		lastOpened = publisherPage ? "publisher page" : "more games";
 		lastSource = source;
 	}
 }

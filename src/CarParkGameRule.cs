@@ -420,7 +420,7 @@ public class CarParkGameRule : MonoBehaviour {
 	}
 	
 	public void OnNextLevel(){
-		
+		TimeManager.scale = 1;
 		// With no next level, the game goes to the cover. If the next level belongs to another
 		// scene, it goes to scene selection. nowlevel only advances when the next level is in the
 		// same scene.

@@ -59,7 +59,7 @@ public class BusParkMission : MonoBehaviour
 				return;
 		}
 		Destroy (transform.parent.gameObject);
-		UITween.HideTween ("OpenBusDoor2");
+		UITween.HideTween ("OpenBusDoor");
 		NotificationCenter.DefaultCenter.PostNotification (this, "BusPeopleGoInOver");
 	}
 }

@@ -52,6 +52,7 @@ public class Cover : MonoBehaviour {
 	}
 	
 	public void OnCloseSetting(){
+		isSettingOpen = false;
 		UITween.HideTween("Setting");
 	}
 	

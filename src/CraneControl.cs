@@ -429,7 +429,7 @@ public class CraneControl : MonoBehaviour
                 // stops the arm.
                 if (discCrodLimit.x > discCrodItem.GetCurrentValue())
                 {
-                    discCrodItem.SetTargetValue(discCrodLimit.x);
+                    discCrodItem.SetTargetValue(discCrodLimit.x, true);
                     inputSign = 0;
                 }
             }
@@ -460,7 +460,7 @@ public class CraneControl : MonoBehaviour
             {
                 if (discCrodLimit.x > discCrodItem.GetCurrentValue())
                 {
-                    discCrodItem.SetTargetValue(discCrodLimit.x);
+                    discCrodItem.SetTargetValue(discCrodLimit.x, true);
                     inputSign = 0;
                 }
             }

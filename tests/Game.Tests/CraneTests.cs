@@ -126,6 +126,15 @@ public class CraneTests : GameTest
 		Assert.False(r.crane.IsCraneMoveing() || r.crane.moveSound.isPlaying);
 		Assert.True(Vector3.Distance(r.disc.transform.position, r.cord.transform.position) < .05f);
 
+		// Cord released a step below its minimum: raising the arm snaps it back and the arm rises (slip H2).
+		Axis("CraneCordVertical", 1); Host.Run(1.2f);
+		for (int i = 0; i < 3 && r.cord.value >= 1; i++) Host.Step();
+		Axis("CraneCordVertical", 0); Axis("CraneArmVertical", 1); Host.Run(.5f);
+		Assert.Equal(1f, r.cord.value, 3);
+		Assert.InRange(r.arm.value, 48, 50);
+		Axis("CraneArmVertical", 0); Host.Step(); Host.Step();
+		Assert.False(r.crane.moveSound.isPlaying);
+
 		// Folded while an axis is still held: the levers go back to neutral (slip E2).
 		Axis("CraneHorizontal", 1); Host.Step();
 		r.truck.ToggleVehicleType(false, false);

@@ -318,7 +318,7 @@ public class LevelTests : GameTest
 		Assert.True(stop.list[1].walkToTarget && !stop.list[0].gameObject.activeSelf);
 		Assert.Equal("Camera2", GameScenes.FollowCamera.currentViewName);
 		Host.Run(4);
-		Assert.False(Shown("BusStop"));
+		Assert.False(Shown("BusStop") || Shown("OpenBusDoor"));
 		Assert.True(GameScenes.Car.canControl && GameScenes.Rule.finalPoint.activeSelf);
 		Assert.Equal(("Normal", 0), (GameScenes.FollowCamera.currentViewName, GameScenes.Rule.missionCount));
 	}

@@ -75,6 +75,11 @@ public class UiTests : GameTest
 		cover.OnSetting();
 		Host.Run(0.4f);
 		Assert.False(setting.activeSelf);
+		cover.OnSetting();
+		cover.OnCloseSetting();
+		cover.OnSetting();
+		Host.Run(0.4f);
+		Assert.True(setting.activeSelf);
 
 		cover.OnSound(true);
 		cover.OnMusic(false);

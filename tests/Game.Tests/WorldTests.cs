@@ -394,6 +394,7 @@ public class WorldTests : GameTest
 		Host.Build(() =>
 		{
 			car = Add<VehicleController>("Car");
+			car.gameObject.AddComponent<RCCCarControllerV2>().canControl = false;
 			Add<RideTriger>("Ride", car).car = car.gameObject;
 			l = Add<Listener>("L");
 		});
@@ -403,11 +404,11 @@ public class WorldTests : GameTest
 		Host.Run(0.9f);
 		Assert.False(car.isCanUse);
 		Host.Run(0.2f);
-		Assert.True(car.isCanUse);
+		Assert.True(car.isCanUse && car.GetComponent<RCCCarControllerV2>().canControl);
 		Assert.Equal("RideCar", l.got);
 		Input.SetKeyDown(KeyCode.C);
 		Host.Run(1.1f);
-		Assert.False(car.isCanUse);
+		Assert.False(car.isCanUse || car.GetComponent<RCCCarControllerV2>().canControl);
 		Assert.Equal("UnRideCar", l.got);
 		Assert.Equal(new[] { "Ride", "Ride" }, MasterAudio.playedSounds);
 	}

@@ -173,7 +173,9 @@ public class CarParkGameRule : MonoBehaviour {
 		}
 		
 		// The isFail guard makes the timeout fire once; the failure screen opens 1 second later.
-		if(time <= 0 && !isFail){
+		// notIngame turns false once the mission completes, so the clock running out during the
+		// win delay is no time out.
+		if(time <= 0 && !isFail && notIngame){
 			isFail = true;
 			notIngame=false;
 			uiCtrl.ShowInfo("Time Out!");

@@ -15,6 +15,7 @@ public class ConnectCargoToDisc : MonoBehaviour
 	void ParkOK (GameObject target) 
 	{
 		targetDisc = target.GetComponentInParent<DiscControl>();
+		Transform parent = cargoRoot;
 		
 		if(cargoAreaMission.unloadToCargoArea)
 		{
@@ -30,7 +31,7 @@ public class ConnectCargoToDisc : MonoBehaviour
 		else
 		{
 			//IN车舱
-			cargoRoot = targetDisc.cargoConnectRoot;
+			parent = targetDisc.cargoConnectRoot;
 
 			// When loading, the cargo's yaw is matched first, so the cargo keeps its world heading
 			// on the disc.
@@ -45,7 +46,7 @@ public class ConnectCargoToDisc : MonoBehaviour
 	
 		
 		// The local pose is reset after parenting, so the cargo snaps onto the root.
-		targetCargo.transform.SetParent(cargoRoot,true);
+		targetCargo.transform.SetParent(parent,true);
 		
 		targetCargo.transform.localPosition = Vector3.zero;
 		targetCargo.transform.localRotation = Quaternion.identity;

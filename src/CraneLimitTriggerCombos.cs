@@ -59,14 +59,21 @@ public class CraneLimitTriggerCombos : MonoBehaviour
     [ContextMenu("SearchChildLimitTrigger")]
     public void SearchChildLimitTrigger()
     {
+        // The children are named unreversed, so the reversal is reapplied after the search.
+        bool aa = inReverse;
+        SetInverDiretion(false);
         forward = FindLimitTrigger("Forward");
         backward = FindLimitTrigger("Backward");
         left = FindLimitTrigger("Left");
         right = FindLimitTrigger("Right");
         up = FindLimitTrigger("Up");
         down = FindLimitTrigger("Down");
+        SetInverDiretion(aa);
 
-        GetTriggerCombosSize();
+        if (forward != null && right != null && up != null)
+        {
+            GetTriggerCombosSize();
+        }
     }
 
     /// <summary>

@@ -1,3 +1,4 @@
+using System.Linq;
 using UnityEngine;
 
 /// <summary>
@@ -29,13 +30,14 @@ class CraneOperator : MonoBehaviour
 
         if (craneOperatorAnimator == null)
         {
-            craneOperatorAnimator = gameObject.GetComponent<AnimatorIKControl>();
+            // The figure is looked for below this object, whose own hiding would stop Update.
+            craneOperatorAnimator = gameObject.GetComponentsInChildren<AnimatorIKControl>(true).FirstOrDefault(a => a.gameObject != gameObject);
         }
     }
 
 	/// <summary>
-	/// Lever angles read the crane's input directly rather than the local copies, so they show
-	/// input even when control is off.
+	/// Lever angles read the local copies, which are zeroed while control is off, so the levers
+	/// go back to neutral.
 	/// </summary>
 	void Update ()
     {

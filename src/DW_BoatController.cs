@@ -139,16 +139,19 @@ public class DW_BoatController : MonoBehaviour {			//Class declaration
 				{
 					MovementSpeed -= motodir * moveAddSpeed * 0.2f * Time.deltaTime;
 				}
-				if (motosound.pitch < maxPitch)
+				if (motosound != null)
 				{
-					motosound.pitch += addPitchSpeed * Time.deltaTime;
-				}
-				else
-				{
-					motosound.pitch -= addPitchSpeed * 0.2f * Time.deltaTime;
-				}
+					if (motosound.pitch < maxPitch)
+					{
+						motosound.pitch += addPitchSpeed * Time.deltaTime;
+					}
+					else
+					{
+						motosound.pitch -= addPitchSpeed * 0.2f * Time.deltaTime;
+					}
 
-				motosound.volume = Mathf.MoveTowards(motosound.volume, soundVolumnConfigure.x, soundVolumnConfigure.z * Time.deltaTime);
+					motosound.volume = Mathf.MoveTowards(motosound.volume, soundVolumnConfigure.x, soundVolumnConfigure.z * Time.deltaTime);
+				}
 			}
 
 			if(motodir < 0.0f)
@@ -173,16 +176,19 @@ public class DW_BoatController : MonoBehaviour {			//Class declaration
 				{
 					MovementSpeed -= motodir * moveAddSpeed * 0.2f * Time.deltaTime;
 				}
-				if (motosound.pitch > lowPitch)
+				if (motosound != null)
 				{
-					motosound.pitch -= addPitchSpeed * Time.deltaTime;
-				}
-				else
-				{
-					motosound.pitch = lowPitch;
-				}
+					if (motosound.pitch > lowPitch)
+					{
+						motosound.pitch -= addPitchSpeed * Time.deltaTime;
+					}
+					else
+					{
+						motosound.pitch = lowPitch;
+					}
 
-				motosound.volume = Mathf.MoveTowards(motosound.volume, soundVolumnConfigure.y, soundVolumnConfigure.z * Time.deltaTime);
+					motosound.volume = Mathf.MoveTowards(motosound.volume, soundVolumnConfigure.y, soundVolumnConfigure.z * Time.deltaTime);
+				}
 			}
 
 		}
@@ -206,8 +212,11 @@ public class DW_BoatController : MonoBehaviour {			//Class declaration
 				brakeAdvance = normalBrakeTorqueMotorScale;
 			}
 			MovementSpeed = Mathf.MoveTowards(MovementSpeed, 0, moveAddSpeed * Time.deltaTime * brakeAdvance);
-			motosound.pitch = Mathf.MoveTowards(motosound.pitch, 0, addPitchSpeed * Time.deltaTime * brakeAdvance);
-			motosound.volume = Mathf.MoveTowards(motosound.volume, 0, soundVolumnConfigure.z * Time.deltaTime * brakeAdvance);
+			if (motosound != null)
+			{
+				motosound.pitch = Mathf.MoveTowards(motosound.pitch, 0, addPitchSpeed * Time.deltaTime * brakeAdvance);
+				motosound.volume = Mathf.MoveTowards(motosound.volume, 0, soundVolumnConfigure.z * Time.deltaTime * brakeAdvance);
+			}
 		}
 
 		// Thrust applies only while the hull is below the height limit, and forward is flattened

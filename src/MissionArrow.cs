@@ -36,9 +36,8 @@ public class MissionArrow : MonoBehaviour {
 			mission =FindObjectOfType<MissionHandle>();
 		}
 
-		// If there is no MissionHandle in the scene, mission is still null here and this line
-		// throws.
-		if(mission.nowTarget== null){
+		// With no MissionHandle in the scene, the check below removes the arrow.
+		if(mission && mission.nowTarget== null){
 			return;
 		}
 		if(!target || !mission  ){ 
@@ -46,6 +45,7 @@ public class MissionArrow : MonoBehaviour {
 			Debug.Log("notargetorlevelsingle");
 				
 				Destroy(gameObject);
+				return;
 		}
 
 		transform.position = target.position;

@@ -72,6 +72,7 @@ public class WindControl : MonoBehaviour
         {
             currentRequirdRate = 0;
             ToggleTrailRenderEnable(false);
+            this.SetParticleSystemRate(currentRequirdRate);
         }
 	}
 

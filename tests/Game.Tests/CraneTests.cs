@@ -69,7 +69,7 @@ public class CraneTests : GameTest
 		d.parkCenterTrigger = Add<ParkAreaCenterTrigger>("Center", root.transform);
 		var op = Add<CraneOperator>("Operator", root.transform);
 		r.lever = op.rotationHandler = Make("Lever", op).transform; op.handlerAngle = 20;
-		r.figure = Make("Figure", op); op.craneOperatorAnimator = r.figure.AddComponent<AnimatorIKControl>();
+		r.figure = Make("Figure", op); r.figure.AddComponent<AnimatorIKControl>(); // found by the operator (find I6)
 		var open = c.openCraneSequenceAction = Add<JointItemSequenceAction>("Open", root.transform);
 		open.steps = new[] { new SequenceStep { item = r.arm, target = 30 }, new SequenceStep { item = r.stretch, target = 3 } };
 		var close = c.closeCraneSequenceAction = Add<JointItemSequenceAction>("Close", root.transform);
@@ -219,6 +219,13 @@ public class CraneTests : GameTest
 		Assert.Equal(0, r.cube.transform.localPosition.y, 3);
 		Assert.False(zone.IsEmpty || unload.isActive);
 		Assert.Equal(Quaternion.identity, lk.transform.localRotation);
+
+		// The load bay's area unloading the disc puts the cargo on its own root, not back on the disc (find I2).
+		load.unloadToCargoArea = true;
+		r.disc.SetDisCargo(cargo);
+		loadBay.gameObject.SetActive(true);
+		loadBay.gameObject.SendMessage("ParkOK", r.cube.gameObject);
+		Assert.Same(loadBay.transform.Find("CargoRoot"), cargo.transform.parent);
 	}
 
 	[Fact]
@@ -271,6 +278,10 @@ public class CraneTests : GameTest
 		c.SetInverDiretion(true); c.SetInverDiretion(true);
 		Assert.Same(front, c.backward);
 		Assert.Same(up, c.up);
+		// Searched again while reversed, the children stay reversed; an object without them is searched safely (finds I5, I8).
+		c.SearchChildLimitTrigger();
+		Assert.Same(front, c.backward);
+		Add<CraneLimitTriggerCombos>("Bare").Reset();
 	}
 
 	[Fact]

@@ -105,6 +105,14 @@ public class LevelTests : GameTest
 		Assert.True(GameScenes.Ui.win.activeSelf);
 		Assert.Equal("240", GameScenes.Ui.starBonue.text);
 		Assert.Equal(5 + int.Parse(GameScenes.Ui.totalBonus.text), U.money);
+
+		// Completed with half a second left: the clock runs out in the win delay but no time out shows (find I4).
+		Play();
+		GameScenes.Rule.time = .5f;
+		Post(GameScenes.Rule, "MissionComplete");
+		Host.Run(2.1f);
+		Assert.True(GameScenes.Ui.win.activeSelf);
+		Assert.False(GameScenes.Rule.isFail || GameScenes.Ui.fail.activeSelf);
 	}
 
 	[Fact]
@@ -265,6 +273,12 @@ public class LevelTests : GameTest
 		car.transform.position = new Vector3(45, 0, 0);
 		Host.Step();
 		Assert.Equal(Vector3.zero, arrow.transform.localScale);
+		// An arrow whose vehicle is gone, and then every arrow once the missions are gone, removes itself (finds I3, I7).
+		var lost = Add<MissionArrow>("Lost");
+		lost.target = Make("Gone").transform;
+		Object.Destroy(lost.target.gameObject);
+		Host.Step(); Host.Step();
+		Assert.False(lost);
 
 		// The goal node completes and starts the next ones: crane control, then the door closes.
 		goal.MissionComplete();
@@ -278,6 +292,9 @@ public class LevelTests : GameTest
 		Assert.False(water.targetMeshCollider.enabled);
 		Host.Run(0.4f);
 		Assert.False(Shown("Door"));
+		Object.Destroy(h.gameObject);
+		Host.Step(); Host.Step();
+		Assert.False(arrow);
 	}
 
 	[Fact]

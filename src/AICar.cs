@@ -266,7 +266,7 @@ public class AICar : MonoBehaviour
 			return;
 		}
 		// Driving resumes only when ground lies within 1 unit below the car.
-		if (Physics.Raycast (transform.position + (transform.transform.up * 0.1f), -transform.transform.up, 1, groundLayer)) {
+		if (Physics.Raycast (transform.position + (transform.up * 0.1f), -transform.up, 1, groundLayer)) {
 			isRun = true;
 		}
 	}

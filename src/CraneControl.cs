@@ -192,8 +192,7 @@ public class CraneControl : MonoBehaviour
         discCrodLimit.x = discCrodOpenMinLength;
         if (disc.currentCargo != null)
         {
-            ///0.017453292 = PI/180
-            discCrodLimit.x = Mathf.Tan(hander.GetCurrentValue() * 0.017453292f) * (disc.currentCargo.length / 2 + discCrodOpenMinLength);
+            discCrodLimit.x = Mathf.Tan(hander.GetCurrentValue() * Mathf.Deg2Rad) * (disc.currentCargo.length / 2 + discCrodOpenMinLength);
         }
     }
 

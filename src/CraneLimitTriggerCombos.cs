@@ -22,7 +22,7 @@ public class CraneLimitTriggerCombos : MonoBehaviour
     {
         // Sizes are laid out in the unreversed orientation and the reversal reapplied afterwards,
         // so swapped references do not place forward at the back.
-        bool aa = inReverse;
+        bool wasReversed = inReverse;
         SetInverDiretion(false);
         // Each plane sits limitInterval.x outside the box half size and is limitInterval.y thick;
         // e.g. size z 4, interval 0.1 puts forward at z 2.1.
@@ -38,7 +38,7 @@ public class CraneLimitTriggerCombos : MonoBehaviour
         right.transform.localScale = new Vector3(limitInterval.y, limitSize.y, limitSize.z);
         up.transform.localScale = new Vector3(limitSize.x, limitInterval.y, limitSize.z);
         down.transform.localScale = new Vector3(limitSize.x, limitInterval.y, limitSize.z);
-        SetInverDiretion(aa);
+        SetInverDiretion(wasReversed);
     }
 
     [ContextMenu("GetTriggerCombosSize")]
@@ -60,7 +60,7 @@ public class CraneLimitTriggerCombos : MonoBehaviour
     public void SearchChildLimitTrigger()
     {
         // The children are named unreversed, so the reversal is reapplied after the search.
-        bool aa = inReverse;
+        bool wasReversed = inReverse;
         SetInverDiretion(false);
         forward = FindLimitTrigger("Forward");
         backward = FindLimitTrigger("Backward");
@@ -68,7 +68,7 @@ public class CraneLimitTriggerCombos : MonoBehaviour
         right = FindLimitTrigger("Right");
         up = FindLimitTrigger("Up");
         down = FindLimitTrigger("Down");
-        SetInverDiretion(aa);
+        SetInverDiretion(wasReversed);
 
         if (forward != null && right != null && up != null)
         {

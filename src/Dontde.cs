@@ -9,7 +9,7 @@ public class Dontde : MonoBehaviour {
 
 
 	[ContextMenu("fgfgd")]
-	void sas(){
+	void DestroyTrees(){
 		while(GameObject.Find("Tree")!=null){
 			DestroyImmediate(GameObject.Find("Tree"));
 		}

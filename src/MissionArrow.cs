@@ -86,16 +86,16 @@ public class MissionArrow : MonoBehaviour {
 		point2=point2.normalized;
 		
 		
-		// A result of 0 means the arrow is at right angles to the vehicle. Side-on gives a tilt of
-		// value1 on x, and straight ahead or behind gives value2 on z.
+		// A result of 0 means the arrow is at right angles to the vehicle. Straight ahead or behind
+		// gives a tilt of value1 on x, and side-on gives value2 on z.
 		float angle = Vector3.Angle(point , point2) -90;
 		
 		
-		float zer = Mathf.Abs(angle) /90;
+		float alignment = Mathf.Abs(angle) /90;
 		
 		
-		angleOffset.x = zer*value1;
-		angleOffset.z = (1-zer) *value2 ;
+		angleOffset.x = alignment*value1;
+		angleOffset.z = (1-alignment) *value2 ;
 		
 
 		

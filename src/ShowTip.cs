@@ -12,8 +12,8 @@ public class ShowTip : MonoBehaviour, IPointerUpHandler, IPointerDownHandler
 		if (NextTip != null && isEnd == false) 
 		{
 			// The next tip prefab is loaded by name from the Tips folder in Resources.
-			GameObject foo = Instantiate (Resources.Load<GameObject>("Tips/" + NextTip)) as GameObject;	
-			RectTransform trans = (RectTransform)foo.GetComponent (typeof(RectTransform));
+			GameObject tip = Instantiate (Resources.Load<GameObject>("Tips/" + NextTip)) as GameObject;	
+			RectTransform trans = (RectTransform)tip.GetComponent (typeof(RectTransform));
 			trans.anchoredPosition = Vector3.zero;
 		}
 		// The current tip is destroyed whether or not a next tip was shown.

@@ -93,7 +93,7 @@ public class CraneTests : GameTest
 	}
 
 	[Fact]
-	public void J06_OperateCrane()
+	public void OperateCrane()
 	{
 		Rig r = null;
 		Host.Build(() => r = CraneTruck());
@@ -163,7 +163,7 @@ public class CraneTests : GameTest
 	}
 
 	[Fact]
-	public void J07_LoadAndUnloadCargo()
+	public void LoadAndUnloadCargo()
 	{
 		Rig r = null; CargoZoneInVehicle zone = null; CargoZoneInVehicleRandom fill = null; ContainLock lk = null;
 		CargoAreaMissionNode load = null, unload = null; ParkArea loadBay = null, unloadBay = null;

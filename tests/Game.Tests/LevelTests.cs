@@ -36,7 +36,7 @@ public class LevelTests : GameTest
 	}
 
 	[Fact]
-	public void J01_LevelStartAndCountdown()
+	public void LevelStartAndCountdown()
 	{
 		Play();
 		var ui = GameScenes.Ui;
@@ -73,7 +73,7 @@ public class LevelTests : GameTest
 	}
 
 	[Fact]
-	public void J02_WinALevel()
+	public void WinALevel()
 	{
 		EndTriger end = null; Collider body = null;
 		Play(1, 1, () => { end = Add<EndTriger>("End"); body = Add<Collider>("Body"); body.gameObject.tag = "Player"; });
@@ -133,7 +133,7 @@ public class LevelTests : GameTest
 	}
 
 	[Fact]
-	public void J03_PauseAndLevelMenus()
+	public void PauseAndLevelMenus()
 	{
 		Play();
 		Host.Step();
@@ -176,7 +176,7 @@ public class LevelTests : GameTest
 	}
 
 	[Fact]
-	public void J04_ParkInBay()
+	public void ParkInBay()
 	{
 		Play();
 		var bay = GameScenes.FinalBay; var car = GameScenes.Car;
@@ -228,7 +228,7 @@ public class LevelTests : GameTest
 	}
 
 	[Fact]
-	public void J05_MissionChainAndVehicleSwitch()
+	public void MissionChainAndVehicleSwitch()
 	{
 		VehicleType truck = null; MissionNode goal = null; MissionHandle h = null; MissionArrow arrow = null;
 		CityWaterSroundCollider water = null; ChangeVehicleNode toCrane = null; VehicleType car = null;
@@ -298,7 +298,7 @@ public class LevelTests : GameTest
 	}
 
 	[Fact]
-	public void J08_BusPassengers()
+	public void BusPassengers()
 	{
 		BusParkMission stop = null; Collider cube = null;
 		Play(1, 1, () =>
@@ -341,7 +341,7 @@ public class LevelTests : GameTest
 	}
 
 	[Fact]
-	public void J09_CarryGoods()
+	public void CarryGoods()
 	{
 		GoodTriger bed = null;
 		Play(1, 1, () =>
@@ -368,7 +368,7 @@ public class LevelTests : GameTest
 	}
 
 	[Fact]
-	public void J10_Crash()
+	public void Crash()
 	{
 		Play();
 		var car = GameScenes.Car; var ui = GameScenes.Ui;
@@ -397,7 +397,7 @@ public class LevelTests : GameTest
 	}
 
 	[Fact]
-	public void J19_SkipALevelWithAnAd()
+	public void SkipALevelWithAnAd()
 	{
 		Play();
 		var b = SkipHud().skipButtons;

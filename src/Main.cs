@@ -26,35 +26,35 @@ public class Main {
 		// Each row starts with its kind: "level" rows are levels 1, 2, ... in order, "car" rows are cars.
 		// Lines starting with '#' name the columns.
 		foreach(string line in Resources.Load<TextAsset>("GameData").text.Split('\n')){
-			string[] f = line.Trim().Split(',');
-			if(f[0] == "level"){
+			string[] fields = line.Trim().Split(',');
+			if(fields[0] == "level"){
 				LevelData level = new LevelData();
-				level.Key = f[1];
-				level.Time = F(f[2]);
-				level.g1st = F(f[3]);
-				level.g2st = F(f[4]);
-				level.g3st = F(f[5]);
-				level.money = int.Parse(f[6]);
-				level.exmoney = F(f[7]);
-				level.belongscene = int.Parse(f[8]);
-				level.isunlcok = f[9] == "1";
+				level.Key = fields[1];
+				level.Time = ParseFloat(fields[2]);
+				level.g1st = ParseFloat(fields[3]);
+				level.g2st = ParseFloat(fields[4]);
+				level.g3st = ParseFloat(fields[5]);
+				level.money = int.Parse(fields[6]);
+				level.exmoney = ParseFloat(fields[7]);
+				level.belongscene = int.Parse(fields[8]);
+				level.isunlcok = fields[9] == "1";
 				levels.Add(level);
-			}else if(f[0] == "car"){
+			}else if(fields[0] == "car"){
 				GDECarData car = new GDECarData();
-				car.Key = f[1];
-				car.nowpaint.paintcolor = new Color(F(f[2]), F(f[3]), F(f[4]), 1);
-				car.nowwheel.resouce = f[5];
-				car.handl = F(f[6]);
-				car.handlAdd = F(f[7]);
-				car.speed = F(f[8]);
-				car.speedAdd = F(f[9]);
-				car.nowLevel = int.Parse(f[10]);
+				car.Key = fields[1];
+				car.nowpaint.paintcolor = new Color(ParseFloat(fields[2]), ParseFloat(fields[3]), ParseFloat(fields[4]), 1);
+				car.nowwheel.resouce = fields[5];
+				car.handl = ParseFloat(fields[6]);
+				car.handlAdd = ParseFloat(fields[7]);
+				car.speed = ParseFloat(fields[8]);
+				car.speedAdd = ParseFloat(fields[9]);
+				car.nowLevel = int.Parse(fields[10]);
 				gameData[car.Key] = car;
 			}
 		}
 	}
 
-	static float F(string s){
+	static float ParseFloat(string s){
 		return float.Parse(s, CultureInfo.InvariantCulture);
 	}
 
